@@ -1,0 +1,21 @@
+namespace GooglePlayGames
+{
+    public class PluginVersion
+    {
+        public const string VersionKeyCPP = "00911";
+        public const string VersionKeyU5 = "00915";
+        public const string VersionKey27Patch = "00927a";
+        public const string VersionKeyJarResolver = "00928";
+        public const string VersionKeyNativeCRM = "00930";
+        public const string VersionKeyJNIStats = "00934";
+        public const int VersionInt = 2356;
+        public const string VersionString = "0.9.34";
+        /// <summary>
+        /// VersionKey follows the key whose digits match VersionString (00934 for 0.9.34); repoint
+        /// it whenever a new key is added.
+        /// </summary>
+        public const string VersionKey = VersionKeyJNIStats;
+        public const int MinGmsCoreVersionCode = 8487000;
+        public const string PlayServicesVersionConstraint = "9+";
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class UiWindow : MonoBehaviour
+{
+    public Button exitBtn;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        exitBtn.onClick.AddListener(() =>
+        {
+            exitWindow();
+        }
+        );
+    }
+
+    public void exitWindow()
+    {
+        this.gameObject.SetActive(false);
+    }
+
+    public void enableWindow()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    
+    private void OnDisable()
+    {
+        Singleton<MainManager>.Instance.saveState("SAVE_STATE_KEY_PLACEHOLDER");
+    }
+}
