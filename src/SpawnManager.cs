@@ -148,7 +148,7 @@ public class SpawnManager : Singleton<SpawnManager> {
             
 
             if ((int)(score) / ((int)player.localPosition.x + enemykillCount*20 + comboTotal) < 1.1) {
-               MainManager.Instance.setHighscoreResult(selectedWorldID, (int)this.score, "<HIGHSCORE_SAVE_KEY>");
+               MainManager.Instance.setHighscoreResult(selectedWorldID, (int)this.score, "jido7901212eupy8dwjnioXOJIODAWUHBIdawjopwdaok2");
                 Debug.Log("SAVED SCORE:   " + MainManager.Instance.getHighscoreResult(selectedWorldID));
             }else{
                 Debug.Log("FALSE HIGHSCORE");
@@ -157,7 +157,7 @@ public class SpawnManager : Singleton<SpawnManager> {
         }
 
         MainManager.Instance.addStats(this.enemykillCount, 1, (int)player.localPosition.x, playerClass.amountDashes, playerClass.amountJumps, 1, (int)this.score);
-        MainManager.Instance.saveState("<STATE_SAVE_KEY>");
+        MainManager.Instance.saveState("jido7901212eupy8dwjnioXOJIODAWUHBIdawjopwdaok");
 
         switch (selectedWorldID)
         {
@@ -185,7 +185,7 @@ public class SpawnManager : Singleton<SpawnManager> {
                     OnlineManager.Instance.SubmitAchievementProgress("<ACHIEVEMENT_ID_WORLD0_SCORE_1500>");
                 }
 
-                Social.ReportScore(MainManager.Instance.getHighscoreResult(0), "<LEADERBOARD_ID_WORLD0>", (bool success) => { });
+                Social.ReportScore(MainManager.Instance.getHighscoreResult(0), "LEADERBOARD_DISTANCE_ID", (bool success) => { });
                 break;
             case 1:
                 //1
@@ -204,7 +204,7 @@ public class SpawnManager : Singleton<SpawnManager> {
                     OnlineManager.Instance.SubmitAchievementProgress("<ACHIEVEMENT_ID_WORLD1_SCORE_1500>");
                 }
 
-                Social.ReportScore(MainManager.Instance.getHighscoreResult(1), "<LEADERBOARD_ID_WORLD1>", (bool success) => { });
+                Social.ReportScore(MainManager.Instance.getHighscoreResult(1), "LEADERBOARD_MID_DISTANCE_ID", (bool success) => { });
                 break;
             case 2:
                 //2
@@ -224,7 +224,7 @@ public class SpawnManager : Singleton<SpawnManager> {
                     OnlineManager.Instance.SubmitAchievementProgress("<ACHIEVEMENT_ID_WORLD2_SCORE_1500>");
                 }
 
-                Social.ReportScore(MainManager.Instance.getHighscoreResult(2), "<LEADERBOARD_ID_WORLD2>", (bool success) => { });
+                Social.ReportScore(MainManager.Instance.getHighscoreResult(2), "LEADERBOARD_HARD_DISTANCE_ID", (bool success) => { });
                 break;
         }
 

@@ -25,6 +25,7 @@ public class UIStartScreen : MonoBehaviour {
     }
     public void disableAdsBtn()
     {
+        adBtn.gameObject.SetActive(Singleton<MainManager>.Instance.adsEnabled);
     }
 
     public void toggleAudio(bool audio)

@@ -35,6 +35,6 @@ public class UiWindow : MonoBehaviour
     
     private void OnDisable()
     {
-        Singleton<MainManager>.Instance.saveState("SAVE_STATE_KEY_PLACEHOLDER");
+        Singleton<MainManager>.Instance.saveState("jido7901212eupy8dwjnioXOJIODAWUHBIdawjopwdaok");
     }
 }
