@@ -143,7 +143,7 @@ public static class GameScene
             world.spawnDistance = 15;
             world.distanceBetweenEvn = 5;
             world.towerSpawnDistance = 18 - 2 * i;
-            world.enviromentPool = MakePool("Enviroment", w.transform, 4, ground, pit, spikes);
+            world.enviromentPool = MakePool("Enviroment", w.transform, 3, ground, ground, pit, spikes);
             world.towerPool = MakePool("Towers", w.transform, 5, archerTower, shieldTower);
             world.enemyPool = MakePool("Archers", w.transform, 8, archer.gameObject);
             world.secondaryEnemyPool = MakePool("Shielders", w.transform, 8, shielder.gameObject);

@@ -47,6 +47,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             AudioListener.volume = 1;
+            Application.quitRequested = false;
             suspend++;
             try
             {
@@ -503,7 +504,7 @@ namespace UnityEngine
             var cols = Active<Collider2D>().Where(c => c.enabled).ToList();
             var bounds = cols.Select(c => c.bounds).ToList();
             var bodies = cols.Select(c => c.attachedRigidbody != null).ToList();
-            var now = new HashSet<Tuple<Collider2D, Collider2D>>();
+            var now = new List<Tuple<Collider2D, Collider2D>>();
             for (int i = 0; i < cols.Count; i++)
             {
                 for (int j = i + 1; j < cols.Count; j++)
@@ -518,11 +519,11 @@ namespace UnityEngine
             {
                 Touch(pair, contacts.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             }
-            foreach (var pair in contacts.Where(p => !now.Contains(p)))
+            foreach (var pair in contacts.Except(now).ToList())
             {
                 Touch(pair, "OnTriggerExit2D");
             }
-            contacts = now;
+            contacts = new HashSet<Tuple<Collider2D, Collider2D>>(now);
         }
 
         static void Touch(Tuple<Collider2D, Collider2D> pair, string message)
