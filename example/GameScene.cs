@@ -326,6 +326,7 @@ public static class GameScene
         scroll.timeToScrollStart = 0.1f;
         scroll.velocityLimit = 50;
         scroll.scrollContent = (RectTransform)Panel("SkinScrollContent", scroll.transform, true, typeof(HorizontalLayoutGroup)).transform;
+        scroll.numberOfSkins = skinNames.Length;
         scroll.idToPlacement2 = new int[skinNames.Length];
         for (int i = 0; i < skinNames.Length; i++)
         {

@@ -365,6 +365,7 @@ public class SpawnManager : Singleton<SpawnManager> {
         selectedWorld.cameraBG.transform.parent = Singleton<MainManager>.Instance.audio.transform;
         selectedWorld.cameraBG.transform.localPosition = new Vector3(0, 0, 0);
         
+        yield return 0;
         this.resetSpawn(true); 
         
     }
