@@ -528,13 +528,22 @@ namespace UnityEngine
 
         static void Touch(Tuple<Collider2D, Collider2D> pair, string message)
         {
-            if (pair.Item1.isActiveAndEnabled && pair.Item2.isActiveAndEnabled)
+            Touch(pair.Item1, pair.Item2, message);
+            Touch(pair.Item2, pair.Item1, message);
+        }
+
+        // The message goes to the collider's object and, as in Unity, to its Rigidbody2D's object if that is
+        // another one (a body whose colliders are on its children).
+        static void Touch(Collider2D own, Collider2D other, string message)
+        {
+            Rigidbody2D body = own.attachedRigidbody;
+            if (own.isActiveAndEnabled && other.isActiveAndEnabled)
             {
-                Send(pair.Item1.gameObject, message, pair.Item2);
+                Send(own.gameObject, message, other);
             }
-            if (pair.Item1.isActiveAndEnabled && pair.Item2.isActiveAndEnabled)
+            if (body != null && body.gameObject != own.gameObject && own.isActiveAndEnabled && other.isActiveAndEnabled)
             {
-                Send(pair.Item2.gameObject, message, pair.Item1);
+                Send(body.gameObject, message, other);
             }
         }
 
