@@ -164,6 +164,10 @@ public static class Host
             Print(Singleton<UIManager>.Instance.transform, s);
             Knight k = Singleton<Knight>.Instance;
             s.AppendLine(string.Format(CultureInfo.InvariantCulture, "Knight: x={0:0.00} y={1:0.00} {2}", k.transform.position.x, k.transform.position.y, k.state));
+            worldSpawner w = Singleton<SpawnManager>.Instance.selectedWorld;
+            var near = new[] { w.enviromentPool, w.towerPool, w.enemyPool, w.secondaryEnemyPool }.SelectMany(p => p.instantiatedGos)
+                .Where(g => g.activeSelf && Math.Abs(g.transform.position.x - k.transform.position.x - 8) < 12).OrderBy(g => g.transform.position.x);
+            s.AppendLine("Near: " + string.Join(", ", near.Select(g => string.Format(CultureInfo.InvariantCulture, "{0} x={1:0.0} y={2:0.0}", g.name, g.transform.position.x, g.transform.position.y))));
             foreach (AudioSource music in Singleton<MainManager>.Instance.music.Where(a => a.isPlaying))
             {
                 s.AppendLine("Music: " + music.name);
