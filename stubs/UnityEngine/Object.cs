@@ -212,7 +212,6 @@ namespace UnityEngine
         public Vector3 lossyScale { get { return parent == null ? ls : Vector3.Scale(parent.lossyScale, ls); } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public int childCount { get { return children.Count; } }
 
         public Vector3 position
         {

@@ -37,7 +37,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Space,
         F,
         LeftControl,
@@ -47,10 +46,7 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
@@ -250,8 +246,7 @@ namespace UnityEngine
 
     public enum TextAnchor
     {
-        UpperLeft,
-        MiddleCenter
+        UpperLeft
     }
 
     public class GUIStyleState
