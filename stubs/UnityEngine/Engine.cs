@@ -155,11 +155,7 @@ namespace UnityEngine
             }
             try
             {
-                object result = m.Invoke(b, args);
-                if (result is IEnumerator)
-                {
-                    b.StartCoroutine((IEnumerator)result);
-                }
+                m.Invoke(b, args);
             }
             catch (TargetInvocationException e)
             {

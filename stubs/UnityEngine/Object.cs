@@ -45,8 +45,6 @@ namespace UnityEngine
         internal bool active = true, prefab;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
