@@ -143,8 +143,8 @@ public static class GameScene
             world.spawnDistance = 15;
             world.distanceBetweenEvn = 5;
             world.towerSpawnDistance = 18 - 2 * i;
-            world.enviromentPool = MakePool("Enviroment", w.transform, 3, ground, ground, pit, spikes);
-            world.towerPool = MakePool("Towers", w.transform, 5, archerTower, shieldTower);
+            world.enviromentPool = MakePool("Enviroment", w.transform, 6, ground, ground, pit, spikes);
+            world.towerPool = MakePool("Towers", w.transform, 8, archerTower, shieldTower);
             world.enemyPool = MakePool("Archers", w.transform, 8, archer.gameObject);
             world.secondaryEnemyPool = MakePool("Shielders", w.transform, 8, shielder.gameObject);
             world.cameraBG = Background("Background" + i, null);
@@ -305,7 +305,7 @@ public static class GameScene
         buy.costText = Label("BuyCost", buy.buyBtn.transform);
         buy.iap = purchaser;
         select.charActionBUY = buy;
-        UIcharUse use = Panel("Use", select.transform, false, typeof(UIcharUse)).GetComponent<UIcharUse>();
+        UIcharUse use = Panel("Use", select.transform, true, typeof(UIcharUse)).GetComponent<UIcharUse>();
         use.titleText = Label("UseTitle", use.transform);
         use.infoText = Label("UseInfo", use.transform);
         Btn("UseSkin", use.transform, select.StartGame);

@@ -43,6 +43,32 @@ public class MenuTests : GameTest
         Assert.Equal("VIKING", SkinOnKnight);
     }
 
+    // Issue 10: the game over that unlocks a skin leaves the scroll's last item on the first skin.
+    [Fact]
+    public void AGameOverThatUnlocksASkinStillOffersUseOnTheSkinSelect()
+    {
+        StartRun();
+        Main.totalMetersRun = 4999;
+        Assert.True(Until(() => Dead));
+        Run("frames 10");
+        Assert.Contains("You unlocked a new skin: VIKING!", Show());
+        Run("click UseSkin");
+        Assert.Equal(Knight.playerState.Alive, Knight.state);
+    }
+
+    // Issue 10: Retry (or Home) leaves the dead knight's world in play while the spawner starts over at 0.
+    [Fact]
+    public void WaitingOnTheSkinSelectAfterALongRunRunsNoPoolDry()
+    {
+        StartRun(9);
+        Assert.False(Play(() => false));
+        Assert.True(Knight.transform.position.x > 40);
+        Run("frames 10", "click Retry", "frames 120");
+        Assert.DoesNotContain("Exception", Log);
+        Run("click UseSkin");
+        Assert.Equal(Knight.playerState.Alive, Knight.state);
+    }
+
     [Fact]
     public void TheSkinWindowShowsNamesOrProgressAndEquipsAnUnlockedSkinAlone()
     {
