@@ -30,7 +30,7 @@ public class Enemy : MonoBehaviour
 		}
 	}
 
-	public GameObject death()
+	public virtual GameObject death()
 	{
 		// Colliders turn off at once, so the dying enemy takes no further hits during the 0.13 s
 		// before it disappears.

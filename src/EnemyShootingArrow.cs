@@ -100,7 +100,7 @@ public class EnemyShootingArrow : Enemy
 
     }
 
-    public GameObject death()
+    public override GameObject death()
     {
         state = ShootState.Waiting;
 

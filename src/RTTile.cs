@@ -52,7 +52,7 @@ public class RTTile : MonoBehaviour
     {
         sprite.material.color = hoverColor;
 
-        if (Input.touchCount > 1)
+        if (Input.touchCount > 0)
         {
             if (Input.touchCount == 1)
                 Singleton<RTTileManager>.Instance.SpawnOn(this);
@@ -70,7 +70,7 @@ public class RTTile : MonoBehaviour
 
     void OnMouseOver()
     {
-        if (Input.touchCount > 1)
+        if (Input.touchCount > 0)
         {
             if (Input.touchCount == 1)
                 Singleton<RTTileManager>.Instance.SpawnOn(this);

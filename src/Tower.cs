@@ -9,7 +9,7 @@ public class Tower : MonoBehaviour {
         playerPos = Singleton<SpawnManager>.Instance.player;
     }
 
-    void onEnable(){
+    void OnEnable(){
        playerPos = Singleton<SpawnManager>.Instance.player;
     }
 

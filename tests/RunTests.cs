@@ -65,10 +65,11 @@ public class RunTests : GameTest
         Assert.True(Probe.last.GetComponent<Rigidbody2D>().velocity.y > 0);
         Assert.DoesNotContain("ComboText", Show());
         Run("frames 10");
-        Assert.False(first.gameObject.activeSelf);
+        Assert.True(first.gameObject.activeSelf && first.state == EnemyShootingArrow.ShootState.Waiting);
 
         Run("frames 15", "tap left", "frames 6", "key LeftControl");
         Assert.True(Until(() => Spawn.enemykillCount == 2, 5));
+        Assert.False(first.gameObject.activeSelf);
         Run("frames 1");
         Assert.Contains("ComboText: X2", Show());
         Assert.True(Play(() => Ui.comboMeter.scoreText.text != ""));
