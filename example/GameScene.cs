@@ -343,7 +343,7 @@ public static class GameScene
         ui.skinSelect = select;
 
         UiSkinWindow skins = Panel("SkinWindow", c, false, typeof(UiSkinWindow)).GetComponent<UiSkinWindow>();
-        skins.exitBtn = Btn("SkinWindowExit", skins.transform, skins.exitWindow);
+        skins.exitBtn = Btn("SkinWindowExit", skins.transform, null);
         skins.skinListParent = (RectTransform)Panel("SkinList", skins.transform).transform;
         for (int i = 0; i < skinNames.Length; i++)
         {
@@ -362,7 +362,7 @@ public static class GameScene
         ui.skinWindow = skins;
 
         UiOptionsWindow options = Panel("OptionsWindow", c, false, typeof(UiOptionsWindow)).GetComponent<UiOptionsWindow>();
-        options.exitBtn = Btn("OptionsExit", options.transform, options.exitWindow);
+        options.exitBtn = Btn("OptionsExit", options.transform, null);
         options.soundSwitch = Switch("SoundToggle", options.transform, options.setSounds);
         options.musicSwitch = Switch("MusicToggle", options.transform, options.setMusic);
         options.rounds = Label("Rounds", options.transform);

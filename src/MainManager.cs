@@ -262,7 +262,7 @@ public class MainManager : Singleton<MainManager>
     {
         Debug.Log("TIME STOP");
         Time.timeScale = 0.1f;
-        float pauseEndTime = Time.realtimeSinceStartup + 1;
+        float pauseEndTime = Time.realtimeSinceStartup + p;
         while (Time.realtimeSinceStartup < pauseEndTime)
         {
             yield return 0;
@@ -408,6 +408,11 @@ public class MainManager : Singleton<MainManager>
                 unlockedSkins.AddRange(data.skins);
                 Debug.Log(data.skins.Count());
 
+            }
+            unlockedWorlds = new List<int>();
+            if (data.worlds != null)
+            {
+                unlockedWorlds.AddRange(data.worlds);
             }
             worldHighscores = new List<int> { 0, 0, 0 };
             if (data.worldHS != null)

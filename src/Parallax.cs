@@ -52,13 +52,13 @@ public class Parallax : MonoBehaviour
         GameObject left = Instantiate(middle);
         left.name = "Left Container";
         left.transform.parent = this.transform;
-        left.transform.position = new Vector3(middle.transform.position.x - spritesWidth, transform.position.y);
+        left.transform.position = new Vector3(middle.transform.position.x - spritesWidth, transform.position.y, transform.position.z);
         left.transform.localScale = Vector3.one;
 
         GameObject right = Instantiate(middle);
         right.name = "Right Container";
         right.transform.parent = this.transform;
-        right.transform.position = new Vector3(middle.transform.position.x + spritesWidth, transform.position.y);
+        right.transform.position = new Vector3(middle.transform.position.x + spritesWidth, transform.position.y, transform.position.z);
         right.transform.localScale = Vector3.one;
     }
 
@@ -77,7 +77,7 @@ public class Parallax : MonoBehaviour
 
         Vector3 finalPos = new Vector3(finalX, transform.position.y, transform.position.z);
 
-        transform.position = new Vector2(finalX, transform.position.y);
+        transform.position = finalPos;
 
 
         // Past either edge the layer jumps by exactly spritesWidth (camera 0, width 10, x -12
@@ -85,12 +85,12 @@ public class Parallax : MonoBehaviour
         if (transform.position.x < leftEdge)
         {
             float distFromEdge = leftEdge - transform.position.x;
-            transform.position = new Vector3(camPos - distFromEdge, transform.position.y);
+            transform.position = new Vector3(camPos - distFromEdge, transform.position.y, transform.position.z);
         }
         else if (transform.position.x > rightEdge)
         {
             float distFromEdge = transform.position.x - rightEdge;
-            transform.position = new Vector3(camPos + distFromEdge, transform.position.y);
+            transform.position = new Vector3(camPos + distFromEdge, transform.position.y, transform.position.z);
         }
 
         // Read after moving, so the next frame applies only the camera motion since this one.

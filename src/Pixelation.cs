@@ -7,7 +7,7 @@ public class Pixelation : MonoBehaviour
 	// Use this for initialization
 	void Start() 
     {
-		int ratio = Mathf.RoundToInt((float)(Screen.width / Screen.height));
+		int ratio = Mathf.RoundToInt((float)Screen.width / Screen.height);
 		// The width is rounded up to a power of two. For example, 320 times a ratio of 2 gives
 		// 640, which is stored as 1024.
 		renderTexture.width = NearestSuperiorPowerOf2(Mathf.RoundToInt(renderTexture.width * ratio));

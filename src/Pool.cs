@@ -37,8 +37,17 @@ public class Pool : MonoBehaviour
 
 	public GameObject spawnRandomGo(Vector2 pos)
 	{
-		// Picks only among inactive objects, so an object already in play is never moved.
-		var chosenGO = instantiatedGos.Where(x => !x.activeSelf).ToList().GetRandom();
+		// Picks only among inactive objects, so an object already in play is never moved. With all
+		// of them in play, the pool grows by a copy of a random prefab.
+		var inactiveGos = instantiatedGos.Where(x => !x.activeSelf).ToList();
+		if (inactiveGos.Count == 0)
+		{
+			GameObject spawnedGO = Instantiate(gosToSpawn.GetRandom(), Vector3.zero, Quaternion.identity);
+			spawnedGO.transform.parent = gameObject.transform;
+			instantiatedGos.Add(spawnedGO);
+			inactiveGos.Add(spawnedGO);
+		}
+		var chosenGO = inactiveGos.GetRandom();
 		chosenGO.transform.position = pos;
 		chosenGO.SetActive(true);
 		return chosenGO;

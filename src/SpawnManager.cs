@@ -147,7 +147,7 @@ public class SpawnManager : Singleton<SpawnManager> {
             }
             
 
-            if ((int)(score) / ((int)player.localPosition.x + enemykillCount*20 + comboTotal) < 1.1) {
+            if ((int)(score) / (float)((int)player.localPosition.x + enemykillCount*20 + comboTotal) < 1.1) {
                MainManager.Instance.setHighscoreResult(selectedWorldID, (int)this.score, "jido7901212eupy8dwjnioXOJIODAWUHBIdawjopwdaok2");
                 Debug.Log("SAVED SCORE:   " + MainManager.Instance.getHighscoreResult(selectedWorldID));
             }else{

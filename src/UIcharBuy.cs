@@ -31,7 +31,7 @@ public class UIcharBuy : MonoBehaviour {
             if (newCost.Length == 0)
             {
 
-                newCost = iap.skinCosts.Where(a => a.Value == skin.id).FirstOrDefault().Key;
+                newCost = iap.skinCosts.Where(a => a.Value == skin.id).FirstOrDefault().Key ?? "";
 
             }
         }

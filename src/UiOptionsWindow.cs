@@ -12,8 +12,8 @@ public class UiOptionsWindow : UiWindow {
     public Text dashes;
     public Text score;
 	// Use this for initialization
-	void Start () {
-		
+	protected override void Start () {
+		base.Start();
 	}
 
     void OnEnable()

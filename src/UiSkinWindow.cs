@@ -10,7 +10,8 @@ public class UiSkinWindow : UiWindow {
     public List<UiSkinObject> skinUiObjects;
 
 	// Use this for initialization
-	void Start () {
+	protected override void Start () {
+        base.Start();
         skinUiObjects = skinListParent.GetComponentsInChildren<UiSkinObject>().ToList();
     }
 	
@@ -20,6 +21,7 @@ public class UiSkinWindow : UiWindow {
         {
             UiSkinObject newskin = Instantiate(skin.uiObject);
             newskin.transform.parent = skinListParent;
+            skinUiObjects.Add(newskin);
             Debug.Log("INSTANTIATING SKINS");
         }
     }

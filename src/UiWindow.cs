@@ -7,7 +7,7 @@ public class UiWindow : MonoBehaviour
     public Button exitBtn;
 
     // Start is called before the first frame update
-    void Start()
+    protected virtual void Start()
     {
         exitBtn.onClick.AddListener(() =>
         {

@@ -88,6 +88,8 @@ public class MenuTests : GameTest
         Assert.Single(Ui.skinWindow.skinUiObjects, o => o.equipped.gameObject.activeSelf);
         Assert.Equal(3, Main.equippedSkin);
         Assert.Equal("SHADOW", SkinOnKnight);
+        Run("click SkinWindowExit");
+        Assert.DoesNotContain("[SkinWindowExit]", Show());
     }
 
     [Fact]
@@ -231,13 +233,14 @@ public class MenuTests : GameTest
         Assert.InRange(lowest, -20.1f, -19);
         Assert.Equal(2, cam.position.y, 2);
         Assert.Equal(new[] { -20f, 0, 20 }, bg.Cast<Transform>().Select(t => (float)System.Math.Round(t.position.x - bg.position.x)).OrderBy(x => x));
+        Assert.All(bg.Cast<Transform>().Append(bg), t => Assert.Equal(cam.position.z, t.position.z));
     }
 
     [Fact]
     public void PixelationFpsTextFadeFitToObjectAndIfIosDoTheirPart()
     {
         Start();
-        Assert.Equal(512, Main.audio.GetComponent<Pixelation>().renderTexture.width);
+        Assert.Equal(1024, Main.audio.GetComponent<Pixelation>().renderTexture.width);
         Text hint = Ui.startScreen.GetComponentsInChildren<Text>().Single(t => t.name == "Hint");
         float low = 1, high = 0;
         for (int i = 0; i < 150; i++)

@@ -107,9 +107,33 @@ public class RunTests : GameTest
         Assert.True(archer.gameObject.activeSelf);
     }
 
+    // With every enemy of both pools in play, the towers that the spawner puts up next get new copies.
+    [Fact]
+    public void WithEveryPooledEnemyInPlayTheSpawnerAddsCopies()
+    {
+        StartRun(2);
+        worldSpawner w = Spawn.selectedWorld;
+        int archers = w.enemyPool.instantiatedGos.Count, shielders = w.secondaryEnemyPool.instantiatedGos.Count;
+        while (w.enemyPool.instantiatedGos.Any(g => !g.activeSelf) || w.secondaryEnemyPool.instantiatedGos.Any(g => !g.activeSelf))
+        {
+            Place<EnemyShootingArrow>(200, 0);
+            Place<Enemy>(200, 0);
+        }
+        Assert.True(Play(() => w.enemyPool.instantiatedGos.Count > archers && w.secondaryEnemyPool.instantiatedGos.Count > shielders));
+        Assert.DoesNotContain("Exception", Log);
+    }
+
     [Fact]
     public void AnArrowAnEnemyOrAKillZoneEndsTheRun()
     {
+        // The first high score, before x = 1, with no kills: the game over still saves the round.
+        StartRun(2);
+        Place<Enemy>(1.5f, 0);
+        Assert.True(Until(() => Dead));
+        Assert.True(Knight.transform.position.x < 1);
+        GameOver();
+        Assert.Equal(1, Main.totalDeaths);
+
         StartRun(2);
         EnemyShootingArrow archer = Place<EnemyShootingArrow>(10, 2);
         Run("frames 50", "key Space", "frames 8", "key Space");

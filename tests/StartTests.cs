@@ -63,6 +63,7 @@ public class StartTests : GameTest
     public void WallAndFallDeathsEndTheRunAndTheGameOverIsSavedForTheNextStart()
     {
         StartRun(2);
+        Main.unlockedWorlds.Add(1);
         Assert.True(Until(() => Dead));
         Assert.InRange(Knight.transform.position.x, 9, 9.2f);
         Run("frames 10");
@@ -72,6 +73,7 @@ public class StartTests : GameTest
         Assert.Contains("[Start]", Show());
 
         Start(3);
+        Assert.Contains(1, Main.unlockedWorlds);
         Run("click Options");
         Assert.Contains("Rounds: 1", Show());
         Run("click OptionsExit", "click Start");
