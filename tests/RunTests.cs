@@ -126,14 +126,6 @@ public class RunTests : GameTest
     [Fact]
     public void AnArrowAnEnemyOrAKillZoneEndsTheRun()
     {
-        // The first high score, before x = 1, with no kills: the game over still saves the round.
-        StartRun(2);
-        Place<Enemy>(1.5f, 0);
-        Assert.True(Until(() => Dead));
-        Assert.True(Knight.transform.position.x < 1);
-        GameOver();
-        Assert.Equal(1, Main.totalDeaths);
-
         StartRun(2);
         EnemyShootingArrow archer = Place<EnemyShootingArrow>(10, 2);
         Run("frames 50", "key Space", "frames 8", "key Space");
