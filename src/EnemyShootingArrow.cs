@@ -109,8 +109,8 @@ public class EnemyShootingArrow : Enemy
         deathsprite.transform.gameObject.SetActive(true);
         StartCoroutine(deathCountdown(0.5f));
 
-        Rigidbody2D instance2 = (Rigidbody2D)Instantiate(pointsGainSprite, transform.position, Quaternion.identity).GetComponent<Rigidbody2D>();
-        instance2.AddForce(2 * (transform.up * 5) / Time.fixedDeltaTime);
-        return instance2.gameObject;
+        Rigidbody2D pointsTraveler = Instantiate(pointsGainSprite, transform.position, Quaternion.identity).GetComponent<Rigidbody2D>();
+        pointsTraveler.AddForce(2 * (transform.up * 5) / Time.fixedDeltaTime);
+        return pointsTraveler.gameObject;
     }
 }

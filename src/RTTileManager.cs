@@ -66,7 +66,7 @@ public class RTTileManager : Singleton<RTTileManager>
     {
         RemoveOn(tile);
 
-        GameObject spawnableInstance = (GameObject)Instantiate(spawnable.gameObject);
+        GameObject spawnableInstance = Instantiate(spawnable.gameObject);
         spawnableInstance.transform.localPosition = tile.transform.localPosition;
 
         tile.spawnable = spawnableInstance.GetComponent<RTSpawnable>();

@@ -334,7 +334,7 @@ public class SpawnManager : Singleton<SpawnManager> {
 
     public void gotCombo(int combo){
         this.comboTotal += combo;
-        this.score += (float)combo;
+        this.score += combo;
 
         Debug.Log("Go combo of score: " + combo);
     }
@@ -360,7 +360,7 @@ public class SpawnManager : Singleton<SpawnManager> {
 
         selectedWorld = Instantiate(worldRef.gameObject, new Vector3(0, 0, 0), Quaternion.identity).GetComponent<worldSpawner>();
         selectedWorld.gameObject.SetActive(true);
-        selectedWorld.cameraBG = Instantiate(worldRef.cameraBG, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        selectedWorld.cameraBG = Instantiate(worldRef.cameraBG, new Vector3(0, 0, 0), Quaternion.identity);
         selectedWorld.cameraBG.SetActive(true);
         selectedWorld.cameraBG.transform.parent = Singleton<MainManager>.Instance.audio.transform;
         selectedWorld.cameraBG.transform.localPosition = new Vector3(0, 0, 0);

@@ -24,7 +24,7 @@ public class UIcharUnlock : MonoBehaviour
     public void setUnlock(Skin skin)
     {
         this.progressDone = Singleton<MainManager>.Instance.getSkinProgress(skin.id);
-        progressBar.value =(float)progressDone/(float)skin.goalToUnlock;
+        progressBar.value =(float)progressDone/skin.goalToUnlock;
         infoText.text = skin.description + " " + skin.unlockDescription;
         progressValue.text = progressDone.ToString() + "/" + skin.goalToUnlock.ToString();
         titleText.text = skin.skinName;

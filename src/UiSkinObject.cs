@@ -60,7 +60,7 @@ public class UiSkinObject : MonoBehaviour {
             int progress = 0;
             progress = Singleton<MainManager>.Instance.getSkinProgress(id);
             progressBar.value = progress;
-            float percentage =  (float)progress / ((float)progressDone)* 100f;
+            float percentage =  (float)progress / progressDone * 100f;
             progressValue.text = percentage.ToString("F1") + "%";
         }
         if (Singleton<MainManager>.Instance.equippedSkin == id)
