@@ -41,7 +41,6 @@ public class EnemyShootingArrow : Enemy
                 break;
             case ShootState.Loading:
                 Vector3 pos = bow.transform.position;
-                Quaternion target = bow.transform.localRotation;
                 if (currentArrow == null)
                 {
                     currentArrow = Instantiate(arrowPrefab, pos, Quaternion.identity).GetComponent<Arrow>();

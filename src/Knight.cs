@@ -245,8 +245,6 @@ public class Knight : Singleton<Knight> {
 
 		normalizedHorizontalSpeed = 1;
 
-		var smoothedMovementFactor = _controller.isGrounded ? groundDamping : inAirDamping; // how fast do we change direction?
-        float factor = 0.4f;
         if (Time.deltaTime > 0.035) {
             if (hurl > 0) {
                 _velocity.x = runSpeed + hurl;

@@ -12,7 +12,7 @@ public class Parallax : MonoBehaviour
     public float sideCutoff;
     private float spritesWidth;
     private float previousCamPos;
-    private float camPos { get { Vector3 v = cam.transform.position; return v.x; } set { } }
+    private float camPos { get { return cam.transform.position.x; } }
     private float lerpSmoothing = 10f;
 
 

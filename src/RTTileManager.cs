@@ -96,9 +96,7 @@ public class RTTileManager : Singleton<RTTileManager>
 
     public RTTileSurrondings GetTileSurroundings(RTTile tile)
     {
-        RTTileSurrondings surronding = new RTTileSurrondings(tile, tiles);
-        
-        return surronding;
+        return new RTTileSurrondings(tile, tiles);
     }
 
     public void Save()

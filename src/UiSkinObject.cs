@@ -57,8 +57,7 @@ public class UiSkinObject : MonoBehaviour {
             equipButton.enabled = false;
             progressBar.gameObject.SetActive(true);
             progressBar.maxValue = progressDone;
-            int progress = 0;
-            progress = Singleton<MainManager>.Instance.getSkinProgress(id);
+            int progress = Singleton<MainManager>.Instance.getSkinProgress(id);
             progressBar.value = progress;
             float percentage =  (float)progress / progressDone * 100f;
             progressValue.text = percentage.ToString("F1") + "%";
