@@ -129,17 +129,17 @@ public class RTTileManager : Singleton<RTTileManager>
         if (string.IsNullOrEmpty(jsonText))
             return;
 
-        JSONArray columnJson = JSONArray.Parse(jsonText);
-        List<JSONValue> cl = columnJson.ToList();
+        JSONArray columnArray = JSONArray.Parse(jsonText);
+        List<JSONValue> columns = columnArray.ToList();
 
-        for (int x = 0; x < cl.Count; x++)
+        for (int x = 0; x < columns.Count; x++)
         {
-            for(int y = 0; y < cl[x].Array.ToList().Count; y++)
+            for(int y = 0; y < columns[x].Array.ToList().Count; y++)
             {
-                JSONObject co = cl[x].Array.ToList()[y].Obj;
+                JSONObject jsonCell = columns[x].Array.ToList()[y].Obj;
                 
-                bool spanw = co.GetBoolean("Spawnable");
-                if(spanw)
+                bool spawnable = jsonCell.GetBoolean("Spawnable");
+                if(spawnable)
                 {
                     SpawnOn(tiles[x][y]);
                 }

@@ -178,9 +178,9 @@ public class UIManager : Singleton<UIManager>
         window.gameObject.SetActive(true);
     }
 
-    public void displayComboUi(float cf, float ct, int cc)
+    public void displayComboUi(float combo, float comboTimer, int comboCount)
     {
-        comboMeter.setCombo(cf-1,ct,cc);
+        comboMeter.setCombo(combo-1,comboTimer,comboCount);
     }
 
     public void loadingScr()

@@ -26,10 +26,10 @@ public class UiComboMeter : MonoBehaviour {
         }
 
     }
-    public void setCombo(float cf, float ct, int cc)
+    public void setCombo(float combo, float comboTimer, int comboCount)
     {
-        comboText.text = "X" + cc;
-        comboSlider.value = ct;
+        comboText.text = "X" + comboCount;
+        comboSlider.value = comboTimer;
     }
 	// Update is called once per frame
 	void Update () {

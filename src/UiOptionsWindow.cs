@@ -28,15 +28,15 @@ public class UiOptionsWindow : UiWindow {
         score.text = Singleton<MainManager>.Instance.totalScore.ToString();
     }
 
-    public void setSounds(bool soundsettingd)
+    public void setSounds(bool soundSetting)
     {
-        Singleton<MainManager>.Instance.audioSettingBool = soundsettingd;
+        Singleton<MainManager>.Instance.audioSettingBool = soundSetting;
         Singleton<MainManager>.Instance.setAudio();
     }
 
-    public void setMusic(bool soundsetting)
+    public void setMusic(bool musicSetting)
     {
-        Singleton<MainManager>.Instance.musicSettingBool = soundsetting;
+        Singleton<MainManager>.Instance.musicSettingBool = musicSetting;
         Singleton<MainManager>.Instance.setMusic();
     }
 
