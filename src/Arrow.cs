@@ -72,7 +72,7 @@ public class Arrow : MonoBehaviour
 			Destroy(physics);
 		}
 		
-		this.gameObject.transform.eulerAngles = new Vector3(0,0,0);
+		this.gameObject.transform.eulerAngles = Vector3.zero;
 		
 	}
 	

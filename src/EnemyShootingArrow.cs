@@ -52,7 +52,7 @@ public class EnemyShootingArrow : Enemy
                     currentArrow.Reset();
                     currentArrow.transform.position = pos;
                 }
-                currentArrow.transform.eulerAngles = new Vector3(0, 0, 0);
+                currentArrow.transform.eulerAngles = Vector3.zero;
                 state = ShootState.Deciding;
                 break;
             case ShootState.Deciding:

@@ -358,12 +358,12 @@ public class SpawnManager : Singleton<SpawnManager> {
 
         worldSpawner worldRef = this.worlds.ElementAt(worldID);
 
-        selectedWorld = Instantiate(worldRef.gameObject, new Vector3(0, 0, 0), Quaternion.identity).GetComponent<worldSpawner>();
+        selectedWorld = Instantiate(worldRef.gameObject, Vector3.zero, Quaternion.identity).GetComponent<worldSpawner>();
         selectedWorld.gameObject.SetActive(true);
-        selectedWorld.cameraBG = Instantiate(worldRef.cameraBG, new Vector3(0, 0, 0), Quaternion.identity);
+        selectedWorld.cameraBG = Instantiate(worldRef.cameraBG, Vector3.zero, Quaternion.identity);
         selectedWorld.cameraBG.SetActive(true);
         selectedWorld.cameraBG.transform.parent = Singleton<MainManager>.Instance.audio.transform;
-        selectedWorld.cameraBG.transform.localPosition = new Vector3(0, 0, 0);
+        selectedWorld.cameraBG.transform.localPosition = Vector3.zero;
         
         yield return 0;
         this.resetSpawn(true); 

@@ -51,11 +51,11 @@ public class UICharSelectItem : MonoBehaviour {
         {
             if(index == 3)
             {
-                this.showcase.color = new Color(0, 0, 0, 1);
+                this.showcase.color = Color.black;
             }
             else
             {
-                this.showcase.color = new Color(1, 1, 1, 1);
+                this.showcase.color = Color.white;
             }                    
 
 		}else{

@@ -39,11 +39,11 @@ public class UiSkinObject : MonoBehaviour {
             title.color = Color.white;
             title.text = name;
             if (id == 3) {
-                showcase.color = new Color(0,0,0,1);
+                showcase.color = Color.black;
             }
             else
             {
-                showcase.color = new Color(1, 1, 1, 1);
+                showcase.color = Color.white;
             }
             equipButton.enabled = true;
             progressBar.gameObject.SetActive(false);

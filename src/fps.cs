@@ -18,7 +18,7 @@ public class fps : MonoBehaviour
         Rect rect = new Rect(0, 0, w, h * 2 / 100);
         style.alignment = TextAnchor.UpperLeft;
         style.fontSize = h * 2 / 50;
-        style.normal.textColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+        style.normal.textColor = Color.white;
         float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
         string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);

@@ -191,6 +191,7 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1, 1, 1); } }
+        public static Color black { get { return new Color(0, 0, 0); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 
         public static Color Lerp(Color x, Color y, float t)
