@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 5: the menus and windows around a run, and what is drawn.
+// The menus and windows around a run, and what is drawn.
 public class MenuTests : GameTest
 {
     // The key that MainManager.setHighscoreResult accepts (SpawnManager.gameOver passes it).
@@ -43,7 +43,7 @@ public class MenuTests : GameTest
         Assert.Equal("VIKING", SkinOnKnight);
     }
 
-    // Issue 10: the game over that unlocks a skin leaves the scroll's last item on the first skin.
+    // The game over that unlocks a skin leaves the scroll's last item on the first skin.
     [Fact]
     public void AGameOverThatUnlocksASkinStillOffersUseOnTheSkinSelect()
     {
@@ -56,7 +56,7 @@ public class MenuTests : GameTest
         Assert.Equal(Knight.playerState.Alive, Knight.state);
     }
 
-    // Issue 10: Retry (or Home) leaves the dead knight's world in play while the spawner starts over at 0.
+    // Retry (or Home) leaves the dead knight's world in play while the spawner starts over at 0.
     [Fact]
     public void WaitingOnTheSkinSelectAfterALongRunRunsNoPoolDry()
     {

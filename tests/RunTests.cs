@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: the run's moves and fights, through the start command and the scene of example/.
+// The run's moves and fights, through the start command and the scene of example/.
 public class RunTests : GameTest
 {
     static CharacterController2D Body { get { return Knight.GetComponent<CharacterController2D>(); } }

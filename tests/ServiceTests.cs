@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Issue 6: game services, store, ads and rating, on the stand-ins of the services.
+// Game services, store, ads and rating, on the stand-ins of the services.
 public class ServiceTests : GameTest
 {
     const string Ad = "Advertisement: an ad is shown";

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3: launch, starting a run, the run, death and game over with saving, and ending the program.
+// Launch, starting a run, the run, death and game over with saving, and ending the program.
 public class StartTests : GameTest
 {
     [Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the tile editor.
+// The tile editor.
 public class TileTests : GameTest
 {
     [Fact]
